@@ -1,0 +1,106 @@
+using System.Windows.Media;
+
+namespace RoBoT
+{
+  /// <summary>
+  /// Static state shared by every command in a run; only a new Ini call resets the position, so it
+  /// carries over between runs.
+  /// </summary>
+  internal static class Robot
+  {
+    public static int X;
+    public static int Y;
+    private static bool on_paint = false;
+
+
+    /// <summary>
+    /// ON paints the cell left behind when painting is on, OFF restores it when painting is off.
+    /// </summary>
+    public static System.Windows.Media.Brush ON = System.Windows.Media.Brushes.White;
+    public static System.Windows.Media.Brush OFF = System.Windows.Media.Brushes.Black;
+    static System.Windows.Media.Brush robot = System.Windows.Media.Brushes.Green;
+    /// <summary>
+    /// Stays false until Ini runs, so every move, teleport and Color before the first Ini does
+    /// nothing.
+    /// </summary>
+    static bool razr = false;
+
+
+
+
+
+
+
+    public static void Tp(int x, int y)
+    {
+      // The old cell is repainted before the marker is drawn, so a teleport onto the same cell
+      // leaves the marker visible.
+      if (razr)
+      {
+        MainWindow.Matrix(X, Y, on_paint ? ON : OFF);
+
+        MainWindow.Matrix(x, y, robot);
+        X = x;
+        Y = y;
+      }
+    }
+    /// <summary>
+    /// Moves never check the grid edge; a step past 0 or 99 throws IndexOutOfRangeException from
+    /// the matrix.
+    /// </summary>
+    public static void Up(int d)
+    {
+      if (razr) {
+        MainWindow.Matrix(X, Y, on_paint ? ON : OFF);
+        MainWindow.Matrix(X, Y - d, robot);
+        Y -= d;
+      }
+
+    }
+    public static void Down(int d)
+    {
+      if (razr)
+      {
+        MainWindow.Matrix(X, Y, on_paint ? ON : OFF);
+
+        MainWindow.Matrix(X, Y + d, robot);
+        Y += d;
+      }
+    }
+    public static void Right(int d)
+    {
+      if (razr)
+      {
+        MainWindow.Matrix(X, Y, on_paint ? ON : OFF);
+
+        MainWindow.Matrix(X + d, Y, robot);
+        X += d;
+      }
+    }
+    public static void Left(int d)
+    {
+      if (razr)
+      {
+        MainWindow.Matrix(X, Y, on_paint ? ON : OFF);
+
+        MainWindow.Matrix(X - d, Y, robot);
+        X -= d;
+      }
+    }
+    public static void Ini(int x,int y)
+    {
+      MainWindow.Matrix(x,y, robot);
+      X = x;
+      Y = y;
+      razr = true;
+    }
+    /// <summary>
+    /// Toggles painting, so two color commands in a row cancel out.
+    /// </summary>
+    public static void Color()
+    {
+      if (razr) { on_paint = !on_paint; }
+    }
+
+  }
+}

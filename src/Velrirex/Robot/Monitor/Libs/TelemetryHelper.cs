@@ -1,0 +1,39 @@
+using Velrirex.Robot.Monitor.State;
+
+namespace Velrirex.Robot.Monitor.Libs
+{
+    public class TelemetryHelper
+    {
+        /// <summary>
+        /// Each read builds a new Telemetry from the current store values; any exception yields
+        /// null, so callers must check for null.
+        /// </summary>
+        public static Telemetry Instance
+        {
+            get
+            {
+                try
+                {
+                    string machindId = null;
+                    string userId = null;
+                    string userName = null;
+                    Common.Sku? edition = default;
+                    // Without a store, all identity fields stay null and the edition stays unset.
+                    if (DataStore.GetInstance() != null)
+                    {
+                        machindId = DataStore.GetInstance().MachineCode;
+                        var user = DataStore.GetInstance().ConsoleUser;
+                        userId = user?.UserId;
+                        userName = user?.UserName;
+                        edition= DataStore.GetInstance().Sku;
+                    }
+                    return new Telemetry(userId, userName, machindId,edition);
+                }
+                catch
+                {
+                    return null;
+                }
+            }
+        }
+    }
+}
