@@ -17,15 +17,14 @@ namespace RoBoT
       InitializeComponent();
     }
     /// <summary>
-    /// The array is indexed [row, column] where it is filled, but Matrix passes (X, Y) straight in,
-    /// so Robot.X picks the row.
+    /// The array is indexed [row, column]; Matrix takes (x, y), so Robot.X is the column and Robot.Y the row.
     /// </summary>
     public static Rectangle[,] matrix = new Rectangle[gameWidth, gameHeight];
     const int gameWidth = 100;
     const int gameHeight = 100; 
     public static void Matrix(int x,int y,System.Windows.Media.Brush brush)
     {
-      matrix[x, y].Fill = brush;
+      matrix[y, x].Fill = brush;
     }
 
     private void game_Loaded(object sender, RoutedEventArgs e)
@@ -44,7 +43,7 @@ namespace RoBoT
           game.Children.Add(rectangle);
           Canvas.SetLeft(rectangle, x * game.ActualWidth / gameWidth);
           Canvas.SetTop(rectangle, y * game.ActualHeight / gameHeight);
-          // Stored as [y, x], so the first index is the row on screen.
+          // Stored as [y, x]: the first index is the row on screen.
           matrix[y, x] = rectangle;
         }
       }
@@ -86,19 +85,18 @@ namespace RoBoT
           case "tp":
             Robot.Tp(Convert.ToInt32(part[1]), Convert.ToInt32(part[2]));
             break;
-          // Each direction name calls the Robot method that matches the grid's row-first layout,
-          // so "down" adds to X.
+          // Each direction name calls the Robot method of the same name, so "down" adds to Y.
           case "down":
-            Robot.Right(Convert.ToInt32(part[1]));
-            break;
-          case "up":
-            Robot.Left(Convert.ToInt32(part[1]));
-            break;
-          case "right":
             Robot.Down(Convert.ToInt32(part[1]));
             break;
-          case "left":
+          case "up":
             Robot.Up(Convert.ToInt32(part[1]));
+            break;
+          case "right":
+            Robot.Right(Convert.ToInt32(part[1]));
+            break;
+          case "left":
+            Robot.Left(Convert.ToInt32(part[1]));
             break;
 
         }
