@@ -8,13 +8,15 @@ namespace Velrirex.Robot.Monitor.Converters
     {
         public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
-            // Start and any unlisted status fall through to the Success text, as does null.
+            // Start shares the waiting text; any unlisted status and null fall through to the
+            // Success text.
             var status = (JobStatus?)value;
             if (status.HasValue)
             {
                 switch (status.Value)
                 {
                     case JobStatus.Waiting:
+                    case JobStatus.Start:
                         return Localization.Properties.Resource.WorkflowLIbrary_Job_InWaitingQueue;
 
                     case JobStatus.Running:

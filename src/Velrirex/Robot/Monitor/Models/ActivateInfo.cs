@@ -21,7 +21,7 @@ public class ActivateInfo
     public ActivateInfo(ActivateInfoDto dto)
     {
         Sku = dto.Sku;
-        Type = dto.Type;
+        Type = (ActivateType)dto.Type;
         // The numeric value of ConsoleVersionV2 is cast directly, so both enums must keep matching
         // values.
         ConsoleVersion = (ConsoleVersion)dto.ConsoleVersionV2;

@@ -88,8 +88,8 @@ public class JobRecordModel : ViewModelBase
 
             switch (value)
             {
-                // Pending can only be cancelled; Running and Paused can be aborted.
-                case JobStatus.Pending:
+                // Waiting can only be cancelled; Running and Paused can be aborted.
+                case JobStatus.Waiting:
                     btnCancelVisibility = true;
                     break;
                 case JobStatus.Running:
@@ -103,11 +103,11 @@ public class JobRecordModel : ViewModelBase
                     btnOpenLogVisibility = true;
                     btnResumeVisibility = true;
                     break;
-                // Stopped offers Run but not Open Log, unlike the other finished states.
-                case JobStatus.Stopped:
+                // Aborted offers Run but not Open Log, unlike the other finished states.
+                case JobStatus.Aborted:
                     btnRunVisibility = true;
                     break;
-                case JobStatus.Completed:
+                case JobStatus.Success:
                 case JobStatus.Failed:
                 case JobStatus.Cancelled:
                     btnRunVisibility = true;

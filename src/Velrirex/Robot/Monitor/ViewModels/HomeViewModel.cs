@@ -52,8 +52,8 @@ namespace Velrirex.Robot.Monitor.ViewModels
 
         private static readonly List<JobStatus> ranHistoryStatusExcluded = new List<JobStatus>
         {
-            JobStatus.Canceled,
-            JobStatus.Stopped
+            JobStatus.Cancelled,
+            JobStatus.Aborted
         };
 
         /// <summary>
@@ -144,6 +144,7 @@ namespace Velrirex.Robot.Monitor.ViewModels
             set
             {
                 this.RaiseAndSetIfChanged(ref _nextTaskScheduler, value);
+                HasTaskScheduler = value != null;
             }
         }
 
@@ -414,8 +415,8 @@ namespace Velrirex.Robot.Monitor.ViewModels
 
         private List<JobRecordModel> LoadRecord()
         {
-            // The request asks for the five newest runs by start time, excluding Canceled and
-            // Stopped jobs.
+            // The request asks for the five newest runs by start time, excluding Cancelled and
+            // Aborted jobs.
             var ranHistResponse = MonitorContactorWrapper.Instance.GetJobRecords(new GetJobRecordsRequest()
             {
                 Count = 5,
@@ -425,9 +426,7 @@ namespace Velrirex.Robot.Monitor.ViewModels
             });
             if (ranHistResponse.Success)
             {
-                // Every record is built with canNavigateToDetail set to true, so rows on this page
-                // can open their detail.
-                return new List<JobRecordModel>(ranHistResponse.Data.Select(p => new JobRecordModel(p, canNavigateToDetail: true))).ToList();
+                return new List<JobRecordModel>(ranHistResponse.Data.Select(p => new JobRecordModel(p))).ToList();
             }
 
             return null;
@@ -540,15 +539,15 @@ namespace Velrirex.Robot.Monitor.ViewModels
             {
                 new JobRecordModel()
                 {
-                    Source = JobSource.Local,
+                    Source = JobSource.LocalPackage,
                     Name = "测试任务1",
-                    Status = JobStatus.Pending,
+                    Status = JobStatus.Waiting,
                 },
                 new JobRecordModel()
                 {
                     Source = JobSource.Console,
                     Name = "控制台下发的一个任务",
-                    Status = JobStatus.Error
+                    Status = JobStatus.Failed
                 },
             };
 

@@ -5,18 +5,14 @@ using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using System.Threading.Tasks;
 using Avalonia.Controls;
-using Avalonia.L10N;
 using Avalonia.Threading;
 using Velrirex.Robot.Monitor.Controls;
 using Velrirex.Robot.Monitor.Libs;
 using Velrirex.Robot.Monitor.State;
-using Velrirex.Robot.Monitor.ViewModels.WorkflowPages;
 using Velrirex.Robot.Monitor.Views;
 using Velrirex.Robot.Monitor.Views.RobotPages;
 using Velrirex.Robot.Monitor.Views.WorkflowPages;
 using Velrirex.Robot.Platform.Factory;
-using Velrirex.Robot.Ui.Controls.DataGrid;
-using Velrirex.Robot.Ui.Controls.DataGrid.DataGrid;
 using ReactiveUI;
 using SharedResources;
 

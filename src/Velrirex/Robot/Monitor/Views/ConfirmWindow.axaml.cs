@@ -46,11 +46,11 @@ namespace Velrirex.Robot.Monitor.Views
             {
                 if (parent!=null)
                 {
-                    return new ConfirmWindow(parent, headerText, message).ShowDialog();
+                    return new ConfirmWindow(parent, headerText, message, Resource.Button_OK, Resource.Button_Cancel).ShowDialog();
                 }
                 else
                 {
-                    return new ConfirmWindow(headerText, message).ShowDialog();
+                    return new ConfirmWindow(null, headerText, message, Resource.Button_OK, Resource.Button_Cancel).ShowDialog();
                 }
 
             });
@@ -60,7 +60,7 @@ namespace Velrirex.Robot.Monitor.Views
             return Dispatcher.UIThread.InvokeAsync(() =>
             {
                 // Falls back to the main window as owner, so no helper window is created.
-                return new ConfirmWindow(parent??MainWindow.Instance, Resource.MessageWindow_Title_Information, content).ShowDialog();
+                return new ConfirmWindow(parent??MainWindow.Instance, Resource.MessageWindow_Title_Information, content, Resource.Button_OK, Resource.Button_Cancel).ShowDialog();
             });
         }
 

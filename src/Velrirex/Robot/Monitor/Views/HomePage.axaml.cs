@@ -1,5 +1,6 @@
 using Avalonia;
 using Avalonia.Controls;
+using Avalonia.Controls.Templates;
 using Avalonia.Data;
 using Avalonia.Data.Converters;
 using Avalonia.Layout;
@@ -15,6 +16,7 @@ namespace Velrirex.Robot.Monitor.Views
         public HomePage()
         {
             InitializeComponent();
+            this.FindControl<ItemsControl>("RecordList").ItemTemplate = new FuncDataTemplate<object>((_, _) => BuildJobItem());
         }
 
         private void InitializeComponent()

@@ -1,0 +1,12 @@
+namespace Velrirex.Robot.Common;
+
+public static class CollectionExtensions
+{
+    public static void ForEach<T>(this IEnumerable<T> items, Action<T> action)
+    {
+        foreach (var item in items)
+        {
+            action(item);
+        }
+    }
+}

@@ -1,0 +1,7 @@
+using ReactiveUI;
+
+namespace Velrirex.Robot.Monitor.ViewModels;
+
+public class ViewModelBase : ReactiveObject
+{
+}

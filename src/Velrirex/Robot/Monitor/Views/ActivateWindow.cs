@@ -1,0 +1,32 @@
+using Avalonia;
+using Velrirex.Robot.Localization.Properties;
+using Velrirex.Robot.Monitor.Views.ActivatePages;
+
+namespace Velrirex.Robot.Monitor.Views;
+
+/// <summary>
+/// The activation window. This version holds one activation page, the local enterprise licence
+/// page, which every ActivatePage shows; there is no earlier page, so going back closes the window.
+/// </summary>
+class ActivateWindow : DialogWindow
+{
+    public ActivateWindow() : base(Resource.ActivateWindow_Title, parentWindow: MainWindow.Instance)
+    {
+        Width = 520;
+        Height = 440;
+        Padding = new Thickness(20);
+        Content = new EnterpriseLocalPage(this);
+    }
+
+    public static ActivateWindow Open(ActivatePage page = ActivatePage.Main)
+    {
+        var window = new ActivateWindow();
+        window.ShowDialog();
+        return window;
+    }
+
+    public void Back()
+    {
+        Close();
+    }
+}

@@ -1,0 +1,24 @@
+using Avalonia.Controls;
+using Avalonia.Data.Converters;
+using Avalonia.Markup.Xaml;
+using Avalonia.Media.Imaging;
+using Avalonia.Platform;
+
+namespace Velrirex.Robot.Monitor.Views;
+
+public class MainWindow : Window
+{
+    /// <summary>
+    /// Loads a menu icon from its avares:// address.
+    /// </summary>
+    public static readonly IValueConverter ImageConverter =
+        new FuncValueConverter<string, Bitmap>(uri => uri == null ? null : new Bitmap(AssetLoader.Open(new Uri(uri))));
+
+    public static MainWindow Instance { get; private set; }
+
+    public MainWindow()
+    {
+        Instance = this;
+        AvaloniaXamlLoader.Load(this);
+    }
+}
