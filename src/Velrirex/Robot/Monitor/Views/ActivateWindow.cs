@@ -18,11 +18,9 @@ class ActivateWindow : DialogWindow
         Content = new EnterpriseLocalPage(this);
     }
 
-    public static ActivateWindow Open(ActivatePage page = ActivatePage.Main)
+    public static void Open(ActivatePage page = ActivatePage.Main)
     {
-        var window = new ActivateWindow();
-        window.ShowDialog();
-        return window;
+        new ActivateWindow().ShowDialog();
     }
 
     public void Back()

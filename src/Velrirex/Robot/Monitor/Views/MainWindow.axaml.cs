@@ -3,6 +3,8 @@ using Avalonia.Data.Converters;
 using Avalonia.Markup.Xaml;
 using Avalonia.Media.Imaging;
 using Avalonia.Platform;
+using Avalonia.Threading;
+using Velrirex.Robot.Monitor.ViewModels;
 
 namespace Velrirex.Robot.Monitor.Views;
 
@@ -20,5 +22,10 @@ public class MainWindow : Window
     {
         Instance = this;
         AvaloniaXamlLoader.Load(this);
+        // The binding does not take back the entry that the navigation bar refused, so the list
+        // is set again to the entry the navigation bar holds.
+        var menuList = this.FindControl<ListBox>("MenuList");
+        menuList.SelectionChanged += (s, e) => Dispatcher.UIThread.Post(() =>
+            menuList.SelectedItem = ((MainWindowViewModel)DataContext).NavigationBarViewModel.SelectedItem);
     }
 }
