@@ -36,8 +36,6 @@ namespace Velrirex.Robot.Monitor.Views
 
         Type IStyleable.StyleKey => typeof(DialogWindow);
 
-        protected override Type StyleKeyOverride => typeof(DialogWindow);
-
         private void Init(Window parentWindow=null)
         {
             _parent = parentWindow;
