@@ -5,7 +5,6 @@
 using System.Security.Cryptography;
 using System.Text;
 using BotTime.DataContract.Robot;
-using BotTime.DataContract.Robot.Enums;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
 using Velrirex.Robot.Common;
