@@ -340,6 +340,7 @@ namespace WindowsApplication1
             {
                 Interaction.MsgBox("Pas de module détecté");
                 this.Close();
+                return;
             }
             try
             {
@@ -349,6 +350,7 @@ namespace WindowsApplication1
             {
                 Interaction.MsgBox("Pas de module détecté");
                 this.Close();
+                return;
             }
             // The console is allocated here so the Console.Write calls in Timer1_Tick have a
             // window to print to.

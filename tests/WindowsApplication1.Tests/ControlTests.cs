@@ -94,5 +94,30 @@ namespace WindowsApplication1.Tests
             Pump(() => console.ToString().Contains("OK avance\r\n"));
             Assert.Equal("OK avance\r\n", console.ToString());
         }
+
+        [Fact]
+        public void APortThatDoesNotOpenIsReportedAndNothingTicks()
+        {
+            var dialogs = new System.Collections.Generic.List<string>();
+            var answer = new System.Windows.Forms.Timer { Interval = 100, Enabled = true };
+            answer.Tick += (s, e) =>
+            {
+                foreach (Form dialog in Application.OpenForms.Cast<Form>().Where(f => !(f is Control)).ToList())
+                {
+                    var controls = dialog.Controls.Cast<System.Windows.Forms.Control>().ToList();
+                    dialogs.Add(string.Join("|", controls.Select(c => c.Text)));
+                    controls.OfType<TextBox>().ToList().ForEach(box => box.Text = "9");
+                    controls.OfType<Button>().First(b => b.Text == "OK").PerformClick();
+                }
+            };
+            using (var absent = new Control())
+            {
+                absent.Show();
+                answer.Dispose();
+                Assert.Equal(2, dialogs.Count);
+                Assert.False(absent.Timer1.Enabled);
+                Assert.False(absent.com.IsOpen);
+            }
+        }
     }
 }
