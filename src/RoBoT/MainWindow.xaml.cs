@@ -65,40 +65,47 @@ namespace RoBoT
       foreach (string instruction in instructions)
       {
         // For "tp(3,4)" this gives ["tp", "3", "4", ""]; a line with no '(' gives only the whole
-        // line, so part[1] throws for moves.
+        // line, so part[1] throws for moves and the line is ignored below.
         string[] part = instruction.Split('(', ',',')');
 
-        // Lines with unknown names, blank lines included, fall through and are ignored.
-        switch(part[0])
+        // Lines with unknown names, blank lines included, fall through and are ignored, and so are
+        // lines whose numbers are missing or are not numbers.
+        try
         {
-          case "color":
+          switch(part[0])
+          {
+            case "color":
            
-            Robot.Color();
-            if (Robot.X==99&&Robot.Y==99) { MessageBox.Show("Асаламу алейкум!\nЯ до сих пор думаю,что координаты 99х99 самые тупые.(Расскажи об этой игре друзьям!)\nСоздатель этой игры Петров Иван Сергеевич"); }
-            break;
-          case "ini":
-            Robot.Ini(Convert.ToInt32(part[1]),Convert.ToInt32(part[2]));
-            break;
-          case "rtp":
-            Robot.Tp(random.Next(100), random.Next(100));
-            break;
-          case "tp":
-            Robot.Tp(Convert.ToInt32(part[1]), Convert.ToInt32(part[2]));
-            break;
-          // Each direction name calls the Robot method of the same name, so "down" adds to Y.
-          case "down":
-            Robot.Down(Convert.ToInt32(part[1]));
-            break;
-          case "up":
-            Robot.Up(Convert.ToInt32(part[1]));
-            break;
-          case "right":
-            Robot.Right(Convert.ToInt32(part[1]));
-            break;
-          case "left":
-            Robot.Left(Convert.ToInt32(part[1]));
-            break;
+              Robot.Color();
+              if (Robot.X==99&&Robot.Y==99) { MessageBox.Show("Асаламу алейкум!\nЯ до сих пор думаю,что координаты 99х99 самые тупые.(Расскажи об этой игре друзьям!)\nСоздатель этой игры Петров Иван Сергеевич"); }
+              break;
+            case "ini":
+              Robot.Ini(Convert.ToInt32(part[1]),Convert.ToInt32(part[2]));
+              break;
+            case "rtp":
+              Robot.Tp(random.Next(100), random.Next(100));
+              break;
+            case "tp":
+              Robot.Tp(Convert.ToInt32(part[1]), Convert.ToInt32(part[2]));
+              break;
+            // Each direction name calls the Robot method of the same name, so "down" adds to Y.
+            case "down":
+              Robot.Down(Convert.ToInt32(part[1]));
+              break;
+            case "up":
+              Robot.Up(Convert.ToInt32(part[1]));
+              break;
+            case "right":
+              Robot.Right(Convert.ToInt32(part[1]));
+              break;
+            case "left":
+              Robot.Left(Convert.ToInt32(part[1]));
+              break;
 
+          }
+        }
+        catch (Exception ex) when (ex is FormatException || ex is OverflowException || ex is IndexOutOfRangeException)
+        {
         }
       }
     }

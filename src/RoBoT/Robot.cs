@@ -35,7 +35,7 @@ namespace RoBoT
     {
       // The old cell is repainted before the marker is drawn, so a teleport onto the same cell
       // leaves the marker visible.
-      if (razr)
+      if (razr && OnGrid(x, y))
       {
         MainWindow.Matrix(X, Y, on_paint ? ON : OFF);
 
@@ -45,12 +45,16 @@ namespace RoBoT
       }
     }
     /// <summary>
-    /// Moves never check the grid edge; a step past 0 or 99 throws IndexOutOfRangeException from
-    /// the matrix.
+    /// A move, teleport or Ini whose cell lies off the grid is ignored, so the robot stays where it
+    /// is.
     /// </summary>
+    static bool OnGrid(int x, int y)
+    {
+      return x >= 0 && y >= 0 && y < MainWindow.matrix.GetLength(0) && x < MainWindow.matrix.GetLength(1);
+    }
     public static void Up(int d)
     {
-      if (razr) {
+      if (razr && OnGrid(X, Y - d)) {
         MainWindow.Matrix(X, Y, on_paint ? ON : OFF);
         MainWindow.Matrix(X, Y - d, robot);
         Y -= d;
@@ -59,7 +63,7 @@ namespace RoBoT
     }
     public static void Down(int d)
     {
-      if (razr)
+      if (razr && OnGrid(X, Y + d))
       {
         MainWindow.Matrix(X, Y, on_paint ? ON : OFF);
 
@@ -69,7 +73,7 @@ namespace RoBoT
     }
     public static void Right(int d)
     {
-      if (razr)
+      if (razr && OnGrid(X + d, Y))
       {
         MainWindow.Matrix(X, Y, on_paint ? ON : OFF);
 
@@ -79,7 +83,7 @@ namespace RoBoT
     }
     public static void Left(int d)
     {
-      if (razr)
+      if (razr && OnGrid(X - d, Y))
       {
         MainWindow.Matrix(X, Y, on_paint ? ON : OFF);
 
@@ -89,6 +93,7 @@ namespace RoBoT
     }
     public static void Ini(int x,int y)
     {
+      if (!OnGrid(x, y)) { return; }
       MainWindow.Matrix(x,y, robot);
       X = x;
       Y = y;
