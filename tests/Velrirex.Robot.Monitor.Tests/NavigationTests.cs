@@ -47,9 +47,12 @@ public class NavigationTests
         Assert.Equal(new[] { "Past run", "Later run", "Next run" }, Items(Shown("JobRecord")).Cast<TaskSchedulerModel>().Select(t => t.Name));
 
         ((ICommand)Home.ToLocalPackagePage).Execute(null);
+        var notified = new List<string>();
+        ViewModel.NavigationBarViewModel.PropertyChanged += (s, e) => notified.Add(e.PropertyName);
         menu.SelectedIndex = 1;
         Pump(() => false);
         Assert.Equal("JobRecord", ViewModel.NavigationBarViewModel.SelectedItem.Key);
+        Assert.Contains(nameof(NavigationBarViewModel.SelectedItem), notified);
         Assert.Equal(2, menu.SelectedIndex);
 
         menu.SelectedIndex = 4;

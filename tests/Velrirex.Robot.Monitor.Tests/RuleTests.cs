@@ -60,7 +60,8 @@ public class RuleTests
 
         Assert.Equal("Waiting", Convert(new JobStatusToStringConverter(), JobStatus.Start));
         Assert.Equal("Cancelled", Convert(new JobStatusToStringConverter(), JobStatus.Cancelled));
-        Assert.Equal("Success", Convert(new JobStatusToStringConverter(), null));
+        Assert.Equal("", Convert(new JobStatusToStringConverter(), null));
+        Assert.Equal("", Convert(new JobStatusToStringConverter(), JobStatus.None));
         Assert.Equal(Color.Parse("#FF9F2B"), ((ISolidColorBrush)Convert(new JobStatusToColorConverter(), JobStatus.Start)).Color);
         Assert.Equal(Color.Parse("#F04134"), ((ISolidColorBrush)Convert(new JobStatusToColorConverter(), JobStatus.Failed)).Color);
         Assert.Equal(Brushes.Black, Convert(new JobStatusToColorConverter(), JobStatus.None));

@@ -12,7 +12,7 @@ namespace Velrirex.Robot.Monitor.Converters
             {
                 // Fixed format regardless of culture, e.g. 2 March 2024 14:05:09 shows as
                 // 2024/03/02 14:05:09; non-dates show as an empty string.
-                return ((DateTime)value).ToString("yyyy/MM/dd HH:mm:ss");
+                return ((DateTime)value).ToString("yyyy/MM/dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
             }
             return val;
         }

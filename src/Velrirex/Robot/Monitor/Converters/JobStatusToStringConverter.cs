@@ -8,8 +8,7 @@ namespace Velrirex.Robot.Monitor.Converters
     {
         public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
-            // Start shares the waiting text; any unlisted status and null fall through to the
-            // Success text.
+            // Start shares the waiting text; any unlisted status and null have no text.
             var status = (JobStatus?)value;
             if (status.HasValue)
             {
@@ -40,7 +39,7 @@ namespace Velrirex.Robot.Monitor.Converters
                         break;
                 }
             }
-            return Localization.Properties.Resource.WorkflowLibrary_Job_Success;
+            return string.Empty;
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)

@@ -151,6 +151,7 @@ namespace Velrirex.Robot.Monitor.Libs
                 return;
             }
 
+            var isStarter = false;
             try
             {
                 var isBusy = false;
@@ -165,7 +166,7 @@ namespace Velrirex.Robot.Monitor.Libs
                     }
                     else
                     {
-                        _isStartingJob = true;
+                        _isStartingJob = isStarter = true;
                     }
                 }
 
@@ -222,8 +223,8 @@ namespace Velrirex.Robot.Monitor.Libs
                     TargetSessionId = targetSessionId
                 };
 
-                // The continuation is itself async, so this await only waits for it to start, not
-                // for the error windows or redirect inside it to finish.
+                // The continuation is itself async; Unwrap makes this await wait for the error
+                // windows or redirect inside it to finish.
                 await MonitorContactorWrapper.Instance.ExecuteShortcut(requestRun)
                     .ContinueWith(async p =>
                 {
@@ -244,7 +245,7 @@ namespace Velrirex.Robot.Monitor.Libs
                         // 监控端直接运行的任务。
                         PageRedirectHelper.RedirectTo(RobotPage.Running);
                     }
-                });
+                }).Unwrap();
             }
             catch (Exception ex)
             {
@@ -252,9 +253,13 @@ namespace Velrirex.Robot.Monitor.Libs
             }
             finally
             {
-                // Cleared on every exit path, including the busy and error returns, so a failure
-                // never leaves starting blocked.
-                _isStartingJob = false;
+                // Cleared on every exit path of the call that set it, including the error returns,
+                // so a failure never leaves starting blocked; a busy call leaves the other start's
+                // flag alone.
+                if (isStarter)
+                {
+                    _isStartingJob = false;
+                }
             }
         }
 
@@ -270,6 +275,7 @@ namespace Velrirex.Robot.Monitor.Libs
                 return false;
             }
 
+            var isStarter = false;
             try
             {
                 lock (_runJobLock)
@@ -283,7 +289,7 @@ namespace Velrirex.Robot.Monitor.Libs
                         return false;
                     }
 
-                    _isStartingJob = true;
+                    _isStartingJob = isStarter = true;
                 }
 
                 // Written by the continuation; Unwrap makes the await below wait for the inner
@@ -331,7 +337,10 @@ namespace Velrirex.Robot.Monitor.Libs
             }
             finally
             {
-                _isStartingJob = false;
+                if (isStarter)
+                {
+                    _isStartingJob = false;
+                }
             }
         }
 
@@ -349,7 +358,19 @@ namespace Velrirex.Robot.Monitor.Libs
                 PackageName = _packageName,
                 UserName = PlatformFactory.UserManager.GetCurrentUserName(),
                 Source = _source,
-                ProjectPath = _projectPath
+                ProjectPath = _projectPath,
+                Option = _runOption ?? new RunJobOptionDto
+                {
+                    Arguments = _packageArgument?.Select(p => new BotTime.DataContract.Robot.ArgumentItem
+                    {
+                        Name = p.Name,
+                        Type = p.Type,
+                        Value = p.Default?.ToString(),
+                        DefaultValue = p.DefaultValue,
+                        IgnoreValueSupportCheck = p.IgnoreValueSupportCheck
+                    }).ToList(),
+                    IsRunAsAdmin = _defaultRunAsAdmin
+                }
             };
         }
 

@@ -93,7 +93,7 @@ public class CommandRunJobModel
             UserName = userName,
             Option = new RunJobOptionDto
             {
-                Arguments = Arguments?.Select(p => new ArgumentItem { Name = p.Key, Type = p.Value.GetType().FullName, Value = p.Value as string ?? JsonConvert.SerializeObject(p.Value) }).ToList(),
+                Arguments = Arguments?.Select(p => new ArgumentItem { Name = p.Key, Type = p.Value?.GetType().FullName, Value = p.Value as string ?? JsonConvert.SerializeObject(p.Value) }).ToList(),
                 IsRunAsAdmin = RunAsAdmin
             }
         };

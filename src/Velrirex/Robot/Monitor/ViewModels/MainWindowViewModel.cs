@@ -40,9 +40,6 @@ namespace Velrirex.Robot.Monitor.ViewModels
             try
             {
                 InitMenu();
-                // Current is set even if a later step throws, because the catch below only logs,
-                // so callers may reach a partly built instance.
-                Current = this;
                 // Requires InitMenu to have run first, since the running-jobs entry is looked up
                 // in _menu; it starts hidden unless a job is already running.
                 _menu[MenuItemKey.JobRunningDetail].MenuItem.IsVisible = DataStore.GetInstance().HasRunningJob;
@@ -58,6 +55,8 @@ namespace Velrirex.Robot.Monitor.ViewModels
                     DataStore.GetInstance().RobotBindConfigUpdated += RobotBindConfigUpdated;
                     DataStore.GetInstance().RunningJobChanged += RunningJobChanged;
                 }
+                // Set last, so a step that throws leaves no partly built instance in Current.
+                Current = this;
             }
             catch (Exception e)
             {

@@ -50,9 +50,9 @@ namespace Velrirex.Robot.Monitor.ViewModels
                     }
                     else
                     {
-                        // Raises a change with the old value so the bound view falls back to the
-                        // previous item after a refused check.
-                        this.RaiseAndSetIfChanged(ref _selectedMenuItem, _selectedMenuItem);
+                        // Raises a change of the unchanged value so the bound view falls back to
+                        // the previous item after a refused check.
+                        this.RaisePropertyChanged(nameof(SelectedItem));
                         return;
                     }
                 }
