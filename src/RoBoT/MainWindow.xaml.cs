@@ -17,12 +17,12 @@ namespace RoBoT
       InitializeComponent();
     }
     /// <summary>
-    /// The array is indexed [row, column]; Matrix takes (x, y), so Robot.X is the column and Robot.Y the row.
+    /// The array is indexed [row, column]; Paint takes (x, y), so Robot.X is the column and Robot.Y the row.
     /// </summary>
     public static Rectangle[,] matrix = new Rectangle[gameWidth, gameHeight];
     const int gameWidth = 100;
     const int gameHeight = 100; 
-    public static void Matrix(int x,int y,System.Windows.Media.Brush brush)
+    public static void Paint(int x,int y,System.Windows.Media.Brush brush)
     {
       matrix[y, x].Fill = brush;
     }
@@ -49,7 +49,7 @@ namespace RoBoT
       }
     }
 
-    private void Button_Click(object sender, RoutedEventArgs e)
+    private void RunButton_Click(object sender, RoutedEventArgs e)
     {
       Random random = new Random();
       for (int y = 0; y < 100; y++)
@@ -123,7 +123,7 @@ namespace RoBoT
       }
     }
 
-    private void Button_Click_1(object sender, RoutedEventArgs e)
+    private void HelpButton_Click(object sender, RoutedEventArgs e)
     {
       MessageBox.Show(
         "ini(x,y) - создать робота\n" +
@@ -137,7 +137,7 @@ namespace RoBoT
         "Координаты начинаются с 0х0");
     }
 
-    private void Button_Click_2(object sender, RoutedEventArgs e)
+    private void ClearButton_Click(object sender, RoutedEventArgs e)
     {
       code.Text = "";
       for (int y = 0; y < 100; y++)

@@ -23,7 +23,7 @@ namespace RoBoT
     /// Stays false until Ini runs, so every move, teleport and Color before the first Ini does
     /// nothing.
     /// </summary>
-    static bool razr = false;
+    static bool initialized = false;
 
 
 
@@ -35,11 +35,11 @@ namespace RoBoT
     {
       // The old cell is repainted before the marker is drawn, so a teleport onto the same cell
       // leaves the marker visible.
-      if (razr && OnGrid(x, y))
+      if (initialized && OnGrid(x, y))
       {
-        MainWindow.Matrix(X, Y, on_paint ? ON : OFF);
+        MainWindow.Paint(X, Y, on_paint ? ON : OFF);
 
-        MainWindow.Matrix(x, y, robot);
+        MainWindow.Paint(x, y, robot);
         X = x;
         Y = y;
       }
@@ -54,57 +54,57 @@ namespace RoBoT
     }
     public static void Up(int d)
     {
-      if (razr && OnGrid(X, Y - d)) {
-        MainWindow.Matrix(X, Y, on_paint ? ON : OFF);
-        MainWindow.Matrix(X, Y - d, robot);
+      if (initialized && OnGrid(X, Y - d)) {
+        MainWindow.Paint(X, Y, on_paint ? ON : OFF);
+        MainWindow.Paint(X, Y - d, robot);
         Y -= d;
       }
 
     }
     public static void Down(int d)
     {
-      if (razr && OnGrid(X, Y + d))
+      if (initialized && OnGrid(X, Y + d))
       {
-        MainWindow.Matrix(X, Y, on_paint ? ON : OFF);
+        MainWindow.Paint(X, Y, on_paint ? ON : OFF);
 
-        MainWindow.Matrix(X, Y + d, robot);
+        MainWindow.Paint(X, Y + d, robot);
         Y += d;
       }
     }
     public static void Right(int d)
     {
-      if (razr && OnGrid(X + d, Y))
+      if (initialized && OnGrid(X + d, Y))
       {
-        MainWindow.Matrix(X, Y, on_paint ? ON : OFF);
+        MainWindow.Paint(X, Y, on_paint ? ON : OFF);
 
-        MainWindow.Matrix(X + d, Y, robot);
+        MainWindow.Paint(X + d, Y, robot);
         X += d;
       }
     }
     public static void Left(int d)
     {
-      if (razr && OnGrid(X - d, Y))
+      if (initialized && OnGrid(X - d, Y))
       {
-        MainWindow.Matrix(X, Y, on_paint ? ON : OFF);
+        MainWindow.Paint(X, Y, on_paint ? ON : OFF);
 
-        MainWindow.Matrix(X - d, Y, robot);
+        MainWindow.Paint(X - d, Y, robot);
         X -= d;
       }
     }
     public static void Ini(int x,int y)
     {
       if (!OnGrid(x, y)) { return; }
-      MainWindow.Matrix(x,y, robot);
+      MainWindow.Paint(x,y, robot);
       X = x;
       Y = y;
-      razr = true;
+      initialized = true;
     }
     /// <summary>
     /// Toggles painting, so two color commands in a row cancel out.
     /// </summary>
     public static void Color()
     {
-      if (razr) { on_paint = !on_paint; }
+      if (initialized) { on_paint = !on_paint; }
     }
 
   }
