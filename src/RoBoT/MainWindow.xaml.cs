@@ -19,10 +19,10 @@ namespace RoBoT
     /// <summary>
     /// The array is indexed [row, column]; Paint takes (x, y), so Robot.X is the column and Robot.Y the row.
     /// </summary>
-    public static Rectangle[,] matrix = new Rectangle[gameWidth, gameHeight];
+    public static Rectangle[,] matrix = new Rectangle[gameHeight, gameWidth];
     const int gameWidth = 100;
     const int gameHeight = 100; 
-    public static void Paint(int x,int y,System.Windows.Media.Brush brush)
+    public static void Paint(int x,int y,Brush brush)
     {
       matrix[y, x].Fill = brush;
     }
@@ -37,8 +37,8 @@ namespace RoBoT
           {
             Width = game.ActualWidth / gameWidth,
             Height = game.ActualHeight / gameHeight,
-            Fill = System.Windows.Media.Brushes.Black,
-            Stroke = System.Windows.Media.Brushes.Green
+            Fill = Brushes.Black,
+            Stroke = Brushes.Green
           };
           game.Children.Add(rectangle);
           Canvas.SetLeft(rectangle, x * game.ActualWidth / gameWidth);
@@ -52,9 +52,9 @@ namespace RoBoT
     private void RunButton_Click(object sender, RoutedEventArgs e)
     {
       Random random = new Random();
-      for (int y = 0; y < 100; y++)
+      for (int y = 0; y < gameHeight; y++)
       {
-        for (int x = 0; x < 100; x++)
+        for (int x = 0; x < gameWidth; x++)
         {
           matrix[y, x].Fill = Robot.OFF;
         }
@@ -83,7 +83,7 @@ namespace RoBoT
               Robot.Ini(Convert.ToInt32(part[1]),Convert.ToInt32(part[2]));
               break;
             case "rtp":
-              Robot.Tp(random.Next(100), random.Next(100));
+              Robot.Tp(random.Next(gameWidth), random.Next(gameHeight));
               break;
             case "tp":
               Robot.Tp(Convert.ToInt32(part[1]), Convert.ToInt32(part[2]));
@@ -140,9 +140,9 @@ namespace RoBoT
     private void ClearButton_Click(object sender, RoutedEventArgs e)
     {
       code.Text = "";
-      for (int y = 0; y < 100; y++)
+      for (int y = 0; y < gameHeight; y++)
       {
-        for (int x = 0; x < 100; x++)
+        for (int x = 0; x < gameWidth; x++)
         {
           matrix[y, x].Fill = Robot.OFF;
         }

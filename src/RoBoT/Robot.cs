@@ -16,9 +16,9 @@ namespace RoBoT
     /// <summary>
     /// ON paints the cell left behind when painting is on, OFF restores it when painting is off.
     /// </summary>
-    public static System.Windows.Media.Brush ON = System.Windows.Media.Brushes.White;
-    public static System.Windows.Media.Brush OFF = System.Windows.Media.Brushes.Black;
-    static System.Windows.Media.Brush robot = System.Windows.Media.Brushes.Green;
+    public static Brush ON = Brushes.White;
+    public static Brush OFF = Brushes.Black;
+    static Brush robot = Brushes.Green;
     /// <summary>
     /// Stays false until Ini runs, so every move, teleport and Color before the first Ini does
     /// nothing.
