@@ -122,8 +122,8 @@ namespace WindowsApplication1
             [DebuggerNonUserCode()]
             set
             {
-                EventHandler eventHandler = droite_MouseLeave1;
-                EventHandler eventHandler1 = droite_MouseHover1;
+                EventHandler eventHandler = droite_MouseLeave;
+                EventHandler eventHandler1 = droite_MouseHover;
                 if (_droite != null)
                 {
                     _droite.MouseLeave -= eventHandler;
@@ -402,13 +402,13 @@ namespace WindowsApplication1
             this.avance.BackColor = Color.Transparent;
         }
 
-        private void droite_MouseHover1(object sender, EventArgs e)
+        private void droite_MouseHover(object sender, EventArgs e)
         {
             this.val = 51;
             this.droite.BackColor = Color.Green;
         }
 
-        private void droite_MouseLeave1(object sender, EventArgs e)
+        private void droite_MouseLeave(object sender, EventArgs e)
         {
             this.val = 0;
             this.droite.BackColor = Color.Transparent;
