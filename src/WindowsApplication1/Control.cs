@@ -164,44 +164,12 @@ namespace WindowsApplication1
             }
         }
 
-        private static System.Collections.Generic.List<WeakReference> __ENCList = new System.Collections.Generic.List<WeakReference>();
         public Control()
         {
             Load += new EventHandler(Control_Load);
-            __ENCAddToList(this);
             // Five bytes are allocated, but each send uses only the first three.
             trame = new byte[5];
             InitializeComponent();
-        }
-        /// <summary>
-        /// Dead entries are only compacted when the list is full. Capacity is then trimmed to the
-        /// live count, so the next Add grows the list again.
-        /// </summary>
-        [DebuggerNonUserCode]
-        private static void __ENCAddToList(object value)
-        {
-            lock(__ENCList) {
-                if (__ENCList.Count == __ENCList.Capacity)
-                {
-                    int dstIdx = 0;
-                    var loopTo = __ENCList.Count - 1;
-                    int i = 0;
-                    while (i <= loopTo)
-                    {
-                        WeakReference wr = __ENCList[i];
-                        if (wr.IsAlive)
-                        {
-                            if (i != dstIdx)
-                                __ENCList[dstIdx] = __ENCList[i];
-                            dstIdx += 1;
-                        }
-                        i += 1;
-                    }
-                    __ENCList.RemoveRange(dstIdx, __ENCList.Count - dstIdx);
-                    __ENCList.Capacity = __ENCList.Count;
-                }
-                __ENCList.Add(new WeakReference(RuntimeHelpers.GetObjectValue(value)));
-            }
         }
 
         [DebuggerNonUserCode()]
