@@ -293,7 +293,7 @@ namespace WindowsApplication1
             string num = Interaction.InputBox("Entrer le numéro de port COM");
             // An empty answer, which is also what a cancelled input box returns, closes the form
             // before any port is touched.
-            if (Operators.CompareString(num, "", false) == 0)
+            if (string.IsNullOrEmpty(num))
             {
                 this.Close();
                 return;
@@ -304,7 +304,7 @@ namespace WindowsApplication1
             {
                 this.com.Close();
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 Interaction.MsgBox("Pas de module détecté");
                 this.Close();
@@ -314,7 +314,7 @@ namespace WindowsApplication1
             {
                 this.com.Open();
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 Interaction.MsgBox("Pas de module détecté");
                 this.Close();
@@ -328,13 +328,12 @@ namespace WindowsApplication1
 
         private void Timer1_Tick(object sender, EventArgs e)
         {
-            int A;
             if (this.com.BytesToRead > 0)
             {
                 // The count is read once, so bytes that arrive during the loop wait for the next
                 // tick.
                 int loopTo = this.com.BytesToRead - 1;
-                for (A = 0; A <= loopTo; A++)
+                for (int i = 0; i <= loopTo; i++)
                 {
                     this.car = (byte)this.com.ReadByte();
                     // Each byte is echoed as a single character.
@@ -350,7 +349,7 @@ namespace WindowsApplication1
                 this.trame[1] = this.val;
                 this.trame[2] = 13;
                 this.com.Write(this.trame, 0, 3);
-                Console.Write("send  " + Conversions.ToString(Strings.Chr(this.val)) + "\n");
+                Console.Write("send  " + Strings.Chr(this.val) + "\n");
             }
         }
 
