@@ -323,7 +323,7 @@ namespace WindowsApplication1
             // The console is allocated here so the Console.Write calls in Timer1_Tick have a
             // window to print to.
             this.Timer1.Enabled = true;
-            Module1.AllocConsole();
+            NativeMethods.AllocConsole();
         }
 
         private void Timer1_Tick(object sender, EventArgs e)

@@ -6,7 +6,7 @@ using Microsoft.VisualBasic;
 namespace WindowsApplication1
 {
     [StandardModule()]
-    internal sealed class Module1
+    internal sealed class NativeMethods
     {
         /// <summary>
         /// Gives this windowed process its own console window; returns false on failure.
