@@ -14,20 +14,20 @@ namespace Velrirex.Robot.Monitor.Libs
             {
                 try
                 {
-                    string machindId = null;
+                    string machineId = null;
                     string userId = null;
                     string userName = null;
                     Common.Sku? edition = default;
                     // Without a store, all identity fields stay null and the edition stays unset.
                     if (DataStore.GetInstance() != null)
                     {
-                        machindId = DataStore.GetInstance().MachineCode;
+                        machineId = DataStore.GetInstance().MachineCode;
                         var user = DataStore.GetInstance().ConsoleUser;
                         userId = user?.UserId;
                         userName = user?.UserName;
                         edition= DataStore.GetInstance().Sku;
                     }
-                    return new Telemetry(userId, userName, machindId,edition);
+                    return new Telemetry(userId, userName, machineId,edition);
                 }
                 catch
                 {

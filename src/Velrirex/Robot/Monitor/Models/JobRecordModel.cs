@@ -47,7 +47,7 @@ public class JobRecordModel : ViewModelBase
     /// 是否是从数据库读取的（还是服务器通知）
     /// 数据库读取时不会出现SetStatus为None
     /// </summary>
-    public bool InitilizedFromDBQuery { get; set; }
+    public bool InitializedFromDBQuery { get; set; }
 
     public string Id
     {
@@ -224,9 +224,9 @@ public class JobRecordModel : ViewModelBase
     /// <summary>
     /// Status goes through the setter, so button flags are ready after construction.
     /// </summary>
-    public JobRecordModel(JobRecordDto dto, bool initilizedFromDBQuery = true)
+    public JobRecordModel(JobRecordDto dto, bool initializedFromDBQuery = true)
     {
-        this.InitilizedFromDBQuery = initilizedFromDBQuery;
+        this.InitializedFromDBQuery = initializedFromDBQuery;
         Id = dto.Id;
         Name = dto.Name;
         Status = dto.Status;
@@ -261,7 +261,7 @@ public class JobRecordModel : ViewModelBase
 
     /// <summary>
     /// Copies fields from another record, keeping Id. TaskSchedulerId, TaskSchedulerName,
-    /// RunInLocalRdpSession, HasLog, IsOriginLog and InitilizedFromDBQuery are not copied.
+    /// RunInLocalRdpSession, HasLog, IsOriginLog and InitializedFromDBQuery are not copied.
     /// </summary>
     public void Update(JobRecordModel dto)
     {

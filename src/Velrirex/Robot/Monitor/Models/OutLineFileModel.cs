@@ -21,19 +21,19 @@ public class OutLineTreeNode : ViewModelBase
 
     public string Name { get; set; }
 
-    private bool isExpaneded = true;
+    private bool isExpanded = true;
 
     public bool IsExpanded
     {
-        get => isExpaneded;
+        get => isExpanded;
         set
         {
-            if (isExpaneded == value)
+            if (isExpanded == value)
             {
                 return;
             }
 
-            isExpaneded = value;
+            isExpanded = value;
         }
     }
 

@@ -40,7 +40,7 @@ public class DataStore
         _wrapper = wrapper;
         MachineCode = wrapper.GetMachineCode();
         Reload();
-        wrapper.JobRecordUpdateReceviedHandler += () => Dispatcher.UIThread.Post(Reload);
+        wrapper.JobRecordUpdateReceivedHandler += () => Dispatcher.UIThread.Post(Reload);
     }
 
     public static DataStore GetInstance()

@@ -355,7 +355,7 @@ namespace Velrirex.Robot.Monitor.ViewModels
 
             // This handler may run off the UI thread. JobRecordUpdated therefore posts the
             // property update to Dispatcher.UIThread.
-            MonitorContactorWrapper.Instance.JobRecordUpdateReceviedHandler += JobRecordUpdated;
+            MonitorContactorWrapper.Instance.JobRecordUpdateReceivedHandler += JobRecordUpdated;
         }
 
         /// <summary>
@@ -378,7 +378,7 @@ namespace Velrirex.Robot.Monitor.ViewModels
         /// This must remove exactly the handlers added in AttachEvents. A handler left attached
         /// keeps calling into this instance.
         /// </summary>
-        private void DettachEvents()
+        private void DetachEvents()
         {
             if (DataStore.GetInstance() != null)
             {
@@ -395,7 +395,7 @@ namespace Velrirex.Robot.Monitor.ViewModels
 
                 // Unlike in AttachEvents, the job-record handler is removed only when DataStore is
                 // not null.
-                MonitorContactorWrapper.Instance.JobRecordUpdateReceviedHandler -= JobRecordUpdated;
+                MonitorContactorWrapper.Instance.JobRecordUpdateReceivedHandler -= JobRecordUpdated;
             }
         }
 
@@ -467,7 +467,7 @@ namespace Velrirex.Robot.Monitor.ViewModels
         /// </summary>
         ~HomeViewModel()
         {
-            DettachEvents();
+            DetachEvents();
         }
     }
 

@@ -8,13 +8,13 @@ using SharedResources;
 
 namespace Velrirex.Robot.Monitor.Libs
 {
-    public class UrlSchemaPocessor
+    public class UrlSchemaProcessor
     {
-        private static readonly VelrirexLogger Log = VelrirexLogger.GetLogger<UrlSchemaPocessor>();
+        private static readonly VelrirexLogger Log = VelrirexLogger.GetLogger<UrlSchemaProcessor>();
         private readonly string _url;
         private static readonly Regex PackageExecutePath = new Regex(@"packages/(.)+/(.)+/execute[?]*(.)*");
 
-        public UrlSchemaPocessor(string url)
+        public UrlSchemaProcessor(string url)
         {
             _url = url;
         }
