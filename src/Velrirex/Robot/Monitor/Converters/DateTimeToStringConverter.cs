@@ -7,14 +7,13 @@ namespace Velrirex.Robot.Monitor.Converters
     {
         public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
-            var val = string.Empty;
-            if (value is DateTime)
+            if (value is DateTime dateTime)
             {
                 // Fixed format regardless of culture, e.g. 2 March 2024 14:05:09 shows as
                 // 2024/03/02 14:05:09; non-dates show as an empty string.
-                return ((DateTime)value).ToString("yyyy/MM/dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
+                return dateTime.ToString("yyyy/MM/dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
             }
-            return val;
+            return string.Empty;
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)

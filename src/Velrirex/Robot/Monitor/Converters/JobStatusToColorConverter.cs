@@ -13,7 +13,7 @@ namespace Velrirex.Robot.Monitor.Converters
             var status = (JobStatus?)value;
 
             var black= Avalonia.Media.Brushes.Black;
-            var defaultColor = (object)black;
+            object color = black;
             
             if (status.HasValue)
             {
@@ -22,50 +22,50 @@ namespace Velrirex.Robot.Monitor.Converters
                     case JobStatus.Waiting:
                     // Start shares the waiting colour.
                     case JobStatus.Start:
-                        if (Avalonia.Application.Current.Resources.TryGetResource("JobWaitingColor", null, out defaultColor))
+                        if (Avalonia.Application.Current.Resources.TryGetResource("JobWaitingColor", null, out color))
                         {
-                            return defaultColor;
+                            return color;
                         }
                         return black;
 
                     case JobStatus.Running:
-                        if (Avalonia.Application.Current.Resources.TryGetResource("JobRunningColor", null, out defaultColor))
+                        if (Avalonia.Application.Current.Resources.TryGetResource("JobRunningColor", null, out color))
                         {
-                            return defaultColor;
+                            return color;
                         }
                         return black;
 
                     case JobStatus.Paused:
-                        if (Avalonia.Application.Current.Resources.TryGetResource("JobPausedColor", null, out defaultColor))
+                        if (Avalonia.Application.Current.Resources.TryGetResource("JobPausedColor", null, out color))
                         {
-                            return defaultColor;
+                            return color;
                         }
                         return black;
 
                     case JobStatus.Failed:
-                        if (Avalonia.Application.Current.Resources.TryGetResource("JobFailedColor", null, out defaultColor))
+                        if (Avalonia.Application.Current.Resources.TryGetResource("JobFailedColor", null, out color))
                         {
-                            return defaultColor;
+                            return color;
                         }
                         return black;
 
                     case JobStatus.Success:
-                        if (Avalonia.Application.Current.Resources.TryGetResource("JobSuccessColor", null, out defaultColor))
+                        if (Avalonia.Application.Current.Resources.TryGetResource("JobSuccessColor", null, out color))
                         {
-                            return defaultColor;
+                            return color;
                         }
                         return black;
 
                     case JobStatus.Aborted:
-                        if (Avalonia.Application.Current.Resources.TryGetResource("JobAbortedColor", null, out defaultColor))
+                        if (Avalonia.Application.Current.Resources.TryGetResource("JobAbortedColor", null, out color))
                         {
-                            return defaultColor;
+                            return color;
                         }
                         return black;
                     case JobStatus.Cancelled:
-                        if (Avalonia.Application.Current.Resources.TryGetResource("JobCancelledColor", null, out defaultColor))
+                        if (Avalonia.Application.Current.Resources.TryGetResource("JobCancelledColor", null, out color))
                         {
-                            return defaultColor;
+                            return color;
                         }
                         return black;
 

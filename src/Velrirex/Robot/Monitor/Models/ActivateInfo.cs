@@ -49,6 +49,6 @@ public class ActivateInfo
     public override int GetHashCode()
     {
         // Must combine the same fields Equals compares so equal instances hash alike.
-        return HashCode.Combine(Sku.GetHashCode(), Type.GetHashCode(), ConsoleVersion.GetHashCode(), ConnectionString, License);
+        return HashCode.Combine(Sku, Type, ConsoleVersion, ConnectionString, License);
     }
 }

@@ -310,9 +310,7 @@ public class JobRecordModel : ViewModelBase
     {
         // Uses the same four fields as Equals, mixed with the multiplier 397; overflow wraps
         // silently outside a checked context.
-        var hashId = _id == null ? 0 : _id.GetHashCode();
-
-        var hash = hashId;
+        var hash = _id == null ? 0 : _id.GetHashCode();
         hash = (hash * 397) ^ (_name == null ? 0 : _name.GetHashCode());
         hash = (hash * 397) ^ (int) _status;
         hash = (hash * 397) ^ (_userName == null ? 0 : _userName.GetHashCode());

@@ -37,7 +37,7 @@ public class WorkflowLocalPackageModel : ViewModelBase
     {
         if (dto == null)
         {
-            throw new ArgumentNullException(nameof(WorkflowPackageDto));
+            throw new ArgumentNullException(nameof(dto));
         }
 
         Name = dto.Name;
@@ -48,7 +48,7 @@ public class WorkflowLocalPackageModel : ViewModelBase
         IsAbsent = isAbsent;
     }
 
-    public bool _isSelected;
+    private bool _isSelected;
 
     public bool IsSelected
     {

@@ -87,8 +87,7 @@ namespace Velrirex.Robot.Monitor.ViewModels
                     NextTaskScheduler = DataStore.GetInstance().NextTaskScheduler;
                     // LoadRecord returns null when the request fails. UpdateRecords then sets
                     // Records to null.
-                    List<JobRecordModel> rs = LoadRecord();
-                    UpdateRecords(rs);
+                    UpdateRecords(LoadRecord());
 
                     AttachEvents();
                 }
@@ -426,7 +425,7 @@ namespace Velrirex.Robot.Monitor.ViewModels
             });
             if (ranHistResponse.Success)
             {
-                return new List<JobRecordModel>(ranHistResponse.Data.Select(p => new JobRecordModel(p))).ToList();
+                return ranHistResponse.Data.Select(p => new JobRecordModel(p)).ToList();
             }
 
             return null;

@@ -38,7 +38,7 @@ namespace Velrirex.Robot.Monitor.Views
         }
 
 
-        public new static Task<bool?> ShowDialog(string headerText, string message, bool? valueNotSTA=true, Window parent=null)
+        public static Task<bool?> ShowDialog(string headerText, string message, bool? valueNotSTA=true, Window parent=null)
         {
             // Runs on the UI thread because windows may only be created there; callers on other
             // threads still get the dialog's task.
@@ -55,7 +55,7 @@ namespace Velrirex.Robot.Monitor.Views
 
             });
         }
-        public new static Task<bool?> ShowDialog(string content, Window parent = null)
+        public static Task<bool?> ShowDialog(string content, Window parent = null)
         {
             return Dispatcher.UIThread.InvokeAsync(() =>
             {
